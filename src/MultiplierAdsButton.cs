@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class MultiplierAdsButton : MonoBehaviour {
+
+	public static MultiplierAdsButton current;
+
+	void Awake () {
+		current = this;
+		GetComponent<Button>().onClick.AddListener(()=>{
+			gameObject.SetActive(false);
+			// Hides the button first so it cannot be tapped again while the popup is open.
+			Popup.Create(400, "Multiplier", "Catch Monster & watch this awesome clip to earn 2x bonus selling for 4 hours", null, 
+			             new PopupButtonElement("Tonton", ShowAds));
+		});
+	}
+
+	void ShowAds ()
+	{
+		// This test is true for every date, since a value cannot both have year 9999 and be
+		// MinValue.
+		if(GameProgress.multiplier.Year != 9999 || GameProgress.multiplier != DateTime.MinValue){
+			_Scene.ChangeScene("MinigameAds");
+			// Clears the flag so the resume after the ad scene does not pay offline income.
+			Userdata.onPauseActive = false;
+		}
+	}
+}
