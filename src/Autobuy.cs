@@ -90,9 +90,8 @@ public class Autobuy : MonoBehaviour {
 				             null, new PopupButtonElement("Yes!", null));
 			}
 		}else{
-			// cheatCount is always set to 1 here, so only the first warning popup is ever shown
-			// and the later cases are not reached.
-			GameProgress.cheatCount = 1;
+			// Each rollback counts, so the second and third get sterner warnings.
+			GameProgress.cheatCount++;
 
 			if(GameProgress.cheatCount <= 3){
 				switch(GameProgress.cheatCount){

@@ -21,8 +21,8 @@ public class DebugUI : MonoBehaviour
 
 	public static void Log(object obj)
 	{
-		// Trimmed before adding, so count 1 settles at two lines.
-		if (current.logs.Count > current.count)
+		// Trimmed before adding, so the text keeps count lines.
+		if (current.logs.Count >= current.count)
 		{
 			current.logs.RemoveAt(0);
 		}

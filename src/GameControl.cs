@@ -24,7 +24,7 @@ public class GameControl : MonoBehaviour {
 	void Start () {
 		DateTime date = GameProgress.multiplier;
 
-		// Start-up rewards and repeating timers run only when no ad multiplier is running.
+		// Start-up rewards run only when no ad multiplier is running.
 		if(date.Year == 9999 || GameProgress.multiplier < System.DateTime.UtcNow){
 
 			if(Minigame2Userdata.income > 0){
@@ -39,12 +39,14 @@ public class GameControl : MonoBehaviour {
 				Minigame2Userdata.hitCount = 0;
 			}else if(MinigameAdsUserdata.showAds){
 				MinigameAdsUserdata.showAds = false;
+				GameProgress.multiplier = System.DateTime.UtcNow.AddHours(GameConfig.current.multiplierAds.duration);
 				MultiplierAdsUI.Show();
 				Popup.Create(400, "Congratulation!!!", 
 				             "You got 2x bonus selling for "+GameConfig.current.multiplierAds.duration+" Jam!", 
 				             null, 
 				             new PopupButtonElement("Hore!", null));
 			}
+		}
 
 			// Saves progress every 15 s and spawns minigame 1 every 15 minutes.
 			Timer.Play(gameObject, 15, true, null, ()=>{
@@ -63,7 +65,6 @@ public class GameControl : MonoBehaviour {
 					adsButton.SetActive(true);
 				}
 			});
-		}
 	}
 
 	void Update () {

@@ -18,9 +18,8 @@ public class MultiplierAdsButton : MonoBehaviour {
 
 	void ShowAds ()
 	{
-		// This test is true for every date, since a value cannot both have year 9999 and be
-		// MinValue.
-		if(GameProgress.multiplier.Year != 9999 || GameProgress.multiplier != DateTime.MinValue){
+		// The permanent bonus (MinValue) is never replaced by the ad's bonus.
+		if(GameProgress.multiplier != DateTime.MinValue){
 			_Scene.ChangeScene("MinigameAds");
 			// Clears the flag so the resume after the ad scene does not pay offline income.
 			Userdata.onPauseActive = false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Core;
-using Core.Timeline;
 
 public class TimRocket : MonoBehaviour {
 

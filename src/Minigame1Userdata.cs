@@ -1,0 +1,3 @@
+public static class Minigame1Userdata {
+	public static int tahuCount;
+}
