@@ -51,11 +51,12 @@ public static class Scenes
 		return picture;
 	}
 
-	private static Image Icon (Transform parent)
+	// A list row's icon, title, description and cost.
+	private static (Image, Text, Text, Text) RowParts (Transform row)
 	{
-		Image icon = Make ("Icon", parent).AddComponent<Image> ();
+		Image icon = Make ("Icon", row).AddComponent<Image> ();
 		icon.gameObject.AddComponent<AspectRatioFitter> ();
-		return icon;
+		return (icon, Label ("Title", row), Label ("Description", row), Label ("Cost", row));
 	}
 
 	private static void BuildSplash ()
@@ -192,36 +193,25 @@ public static class Scenes
 
 	private static GameObject StoreRowPrefab ()
 	{
-		GameObject row = Make ("Store Row");
-		StoreList list = row.AddComponent<StoreList> ();
-		list.icon = Icon (row.transform);
-		list.title = Label ("Title", row.transform);
-		list.description = Label ("Description", row.transform);
-		list.cost = Label ("Cost", row.transform);
-		list.buttonText = Label ("Text", Button ("Upgrade", row.transform, list.Upgrade).transform);
-		return EngineHost.Prefab (row);
+		StoreList list = Make ("Store Row").AddComponent<StoreList> ();
+		(list.icon, list.title, list.description, list.cost) = RowParts (list.transform);
+		list.buttonText = Label ("Text", Button ("Upgrade", list.transform, list.Upgrade).transform);
+		return EngineHost.Prefab (list.gameObject);
 	}
 
 	private static GameObject ShopRowPrefab ()
 	{
-		GameObject row = Make ("Shop Row");
-		ShopListDetail list = row.AddComponent<ShopListDetail> ();
-		list.icon = Icon (row.transform);
-		list.title = Label ("Title", row.transform);
-		list.description = Label ("Description", row.transform);
-		list.cost = Label ("Cost", row.transform);
-		list.buttonText = Label ("Text", Button ("Buy", row.transform, list.Buy).transform);
-		return EngineHost.Prefab (row);
+		ShopListDetail list = Make ("Shop Row").AddComponent<ShopListDetail> ();
+		(list.icon, list.title, list.description, list.cost) = RowParts (list.transform);
+		list.buttonText = Label ("Text", Button ("Buy", list.transform, list.Buy).transform);
+		return EngineHost.Prefab (list.gameObject);
 	}
 
 	private static GameObject UpgradeRowPrefab ()
 	{
-		GameObject row = Make ("Upgrade Row");
-		UpgradeListDetail list = row.AddComponent<UpgradeListDetail> ();
-		list.icon = Icon (row.transform);
-		list.title = Label ("Title", row.transform);
-		list.description = Label ("Description", row.transform);
-		return EngineHost.Prefab (row);
+		UpgradeListDetail list = Make ("Upgrade Row").AddComponent<UpgradeListDetail> ();
+		(list.icon, list.title, list.description, list.cost) = RowParts (list.transform);
+		return EngineHost.Prefab (list.gameObject);
 	}
 
 	private static void BuildMinigame1 ()

@@ -14,15 +14,10 @@ public class GameObjectConfig : MonoBehaviour {
 	}
 
 	public static GameObject Instance (string name, Transform parent) {
-		foreach (GameObject prefab in current.prefabs) {
-			if (prefab.name == name) {
-				GameObject obj = Instantiate (prefab);
-				obj.transform.SetParent (parent);
-				obj.SetActive (true);
-				return obj;
-			}
-		}
-		throw new System.ArgumentException ("No prefab named " + name);
+		GameObject obj = Instantiate (System.Array.Find (current.prefabs, prefab => prefab.name == name));
+		obj.transform.SetParent (parent);
+		obj.SetActive (true);
+		return obj;
 	}
 
 	public static GameObject InstanceAndDestroy (string name, float seconds) {

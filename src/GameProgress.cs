@@ -68,7 +68,6 @@ public static class GameProgress {
 	public static DateTime lastDay { get { return data.lastDay; } set { data.lastDay = value; } }
 	public static bool catchTeamTrouble { get { return data.catchTeamTrouble; } set { data.catchTeamTrouble = value; } }
 	public static List<AutobuyElement> autobuy { get { return data.autobuy; } }
-	public static List<ListJournalElement> journal { get { return data.journal; } }
 
 	public static void AddGold (long value) {
 		data.gold += value;

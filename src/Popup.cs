@@ -7,17 +7,10 @@ using UnityEngine.UI;
 /// </summary>
 public class Popup : MonoBehaviour {
 
-	public int height;
-
 	public static Popup Create (int height, string title, string message, Sprite icon, params PopupButtonElement[] buttons) {
 		Popup popup = new GameObject ("Popup").AddComponent<Popup> ();
-		popup.height = height;
 		popup.AddText ("Title", title);
 		popup.AddText ("Message", message);
-
-		if (icon) {
-			popup.AddChild ("Icon").AddComponent<Image> ().sprite = icon;
-		}
 
 		foreach (PopupButtonElement element in buttons) {
 			popup.AddChild (element.text).AddComponent<Button> ().onClick.AddListener (() => {

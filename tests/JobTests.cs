@@ -114,7 +114,7 @@ public class JobTests : Play
 		Assert.Equal (11, ItemConfig.GetItemElement (ItemType.TAHU).currentPrice, 3);
 		Assert.Contains ("Mascot 1 [1/3]", Screen);
 		Assert.True (Object.FindObjectsOfType<SpriteRenderer> ().Any (r => r.name == "Mascot 1"));
-		Assert.Equal ("Mascot", GameProgress.journal.Last ().name);
+		Assert.Contains ("\"name\":\"Mascot\"", Saved ());
 		Click ("Upgrade", 1);
 		Assert.True (Sounds ("buy fail"));
 		Assert.Equal (1, GameProgress.GetUpgradeProgress ("MascotLevel 1"));
@@ -155,7 +155,7 @@ public class JobTests : Play
 		Assert.True (Sounds ("alarm"));
 		Assert.Contains ("-" + stolen, Screen);
 		Assert.Equal ("Enemy", Object.FindObjectsOfType<SecurityAnimation> ().First ().GetComponent<Animator> ().trigger);
-		Assert.Equal ("Team X", GameProgress.journal.Last ().name);
+		Assert.Contains ("\"name\":\"Team X\"", Saved ());
 		Frames (21);
 		Assert.Empty (Object.FindObjectsOfType<TimRocket> ());
 		Assert.False (Sounds ("alarm"));

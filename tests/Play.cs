@@ -64,5 +64,11 @@ public abstract class Play : IDisposable
 	protected static string Screen => string.Join ("\n", Object.FindObjectsOfType<Text> ().Select (t => t.text));
 	protected static bool Sounds (string clip) => Object.FindObjectsOfType<AudioSource> ().Any (s => s.clip.name == clip && s.isPlaying);
 
+	protected static string Saved ()
+	{
+		GameProgress.SaveToDisk ();
+		return PlayerPrefs.GetString ("GameProgress");
+	}
+
 	protected static void SignIn () => GooglePlayServices.Authenticate (null);
 }
