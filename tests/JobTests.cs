@@ -75,6 +75,8 @@ public class JobTests : Play
 		Frames (10);
 		Assert.Equal (BuyerType.TAKERU, GameProgress.autobuy.Single ().type);
 		Assert.Equal (25, GameProgress.goldKas);
+		Assert.Contains ("TPM: 6.32", Screen);
+		Assert.Equal (6.32f, GameProgress.bestTPM, 3);
 		GameProgress.autobuy [0].time = DateTime.UtcNow.AddSeconds (-1);
 		Frames (10);
 		Assert.Equal (50, GameProgress.goldKas);
@@ -113,7 +115,7 @@ public class JobTests : Play
 		Assert.Equal (0, GameProgress.gold);
 		Assert.Equal (11, ItemConfig.GetItemElement (ItemType.TAHU).currentPrice, 3);
 		Assert.Contains ("Mascot 1 [1/3]", Screen);
-		Assert.True (Object.FindObjectsOfType<SpriteRenderer> ().Any (r => r.name == "Mascot 1"));
+		Assert.Contains (Object.FindObjectsOfType<SpriteRenderer> (), r => r.name == "Mascot 1");
 		Assert.Contains ("\"name\":\"Mascot\"", Saved ());
 		Click ("Upgrade", 1);
 		Assert.True (Sounds ("buy fail"));
@@ -146,10 +148,12 @@ public class JobTests : Play
 		GameProgress.SetUpgradeProgress ("SecurityLevel 1", 1);
 		StoreConfig.current.Load ();
 		Open ("Gameplay");
-		GameProgress.AddGoldKas (1000);
+		GameProgress.AddGoldKas (500);
+		GameProgress.ReduceGoldKas (100);
+		GameProgress.AddGoldKas (600);
 		GameProgress.timRocketSpawn = DateTime.UtcNow.AddSeconds (-1);
 		Frames (30);
-		long stolen = (long) (1000 / GameProgress.timRocketSpawnTime * 30 * 0.2f);
+		long stolen = (long) (600 / GameProgress.timRocketSpawnTime * 30 * 0.2f);
 		Assert.Equal (stolen, GameProgress.stolenMoney);
 		Assert.Equal (1000 - stolen, GameProgress.goldKas);
 		Assert.True (Sounds ("alarm"));
@@ -207,6 +211,8 @@ public class JobTests : Play
 		Assert.Equal (12, Minigame1Userdata.tahuCount);
 		Assert.Contains ("1 Tap = 2 Tahu", Screen);
 		Frames (100);
+		Tap ();
+		Assert.Equal (12, Minigame1Userdata.tahuCount);
 		Click ("Finish");
 		Frames (1);
 		Assert.Equal ("Gameplay", SceneManager.GetActiveScene ().name);

@@ -203,6 +203,7 @@ namespace UnityEngine
 			Input.Clear ();
 			Application.quit = false;
 			Application.persistentDataPath = dataPath;
+			PlayerPrefs.loadedFrom = null;
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		private static Dictionary<string, JsonElement> values;
-		private static string loadedFrom;
+		internal static string loadedFrom;
 		private static string file => Path.Combine (Application.persistentDataPath, "PlayerPrefs.json");
 
 		private static Dictionary<string, JsonElement> Values ()
