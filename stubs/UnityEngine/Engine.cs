@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the player loop, scenes, and EngineHost, the controls that the host
 // program (example/ or a test) uses in place of the Unity player. See README.md.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.Events;
