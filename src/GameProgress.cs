@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -40,7 +41,7 @@ public static class GameProgress {
 		get {
 			if (_data == null) {
 				string json = PlayerPrefs.GetString (saveName);
-				Use (json == string.Empty ? null : JsonUtility.FromJson<Data> (json));
+				Use (json == string.Empty ? null : JsonConvert.DeserializeObject<Data> (json));
 			}
 			return _data;
 		}
@@ -160,15 +161,18 @@ public static class GameProgress {
 
 	public static void SaveToDisk () {
 		data.lastDay = DateTime.UtcNow;
-		PlayerPrefs.SetString (saveName, JsonUtility.ToJson (data));
+		PlayerPrefs.SetString (saveName, JsonConvert.SerializeObject (data));
 	}
 
 	/// <summary>
-	/// The playing time is the save's time, so the newest copy wins a conflict.
+	/// The playing time is the save's time, so the newest copy wins a conflict. Pushing the copy up
+	/// keeps the time the player left, which the restart reads; only a copy never saved is stamped.
 	/// </summary>
 	public static void SaveToCloud () {
-		SaveToDisk ();
-		GooglePlayServices.Save (saveName, new TimeSpan (data.lastDay.Ticks), JsonUtility.ToJson (data));
+		if (data.lastDay.Year == 9999) {
+			SaveToDisk ();
+		}
+		GooglePlayServices.Save (saveName, new TimeSpan (data.lastDay.Ticks), JsonConvert.SerializeObject (data));
 	}
 
 	/// <summary>
@@ -181,7 +185,7 @@ public static class GameProgress {
 				return;
 			}
 
-			Data cloud = json == string.Empty ? null : JsonUtility.FromJson<Data> (json);
+			Data cloud = json == string.Empty ? null : JsonConvert.DeserializeObject<Data> (json);
 			bool localNewer = data.lastDay.Year != 9999 && (cloud == null || data.lastDay > cloud.lastDay);
 			if (cloud != null && !localNewer && cloud.lastDay != data.lastDay) {
 				Use (cloud);

@@ -17,10 +17,7 @@ public class JobTests : Play
 		File.Delete (Path.Combine (dir, "PlayerPrefs.json"));
 		Restart ();
 
-		Open ("Splash");
-		Frames (60);
-
-		Assert.Equal (1, SceneManager.GetActiveScene ().buildIndex);
+		StartUp ();
 		Assert.True (GooglePlayServices.authenticated);
 		Assert.Equal (500, GameProgress.gold);
 	}
@@ -86,10 +83,11 @@ public class JobTests : Play
 	[Fact]
 	public void J06_OfflineIncomeIsReportedOnStart ()
 	{
+		CloudCopyFrom (-2);
 		GameProgress.lastDay = DateTime.UtcNow.AddHours (-1);
 		GameProgress.timRocketSpawn = DateTime.UtcNow.AddDays (1);
 		GameProgress.autobuy.Add (new AutobuyElement (GameProgress.lastDay.AddSeconds (-5), BuyerType.TAKERU));
-		Open ("Gameplay");
+		StartUp ();
 		Assert.Equal (361 * 25, GameProgress.goldKas);
 		Assert.Contains ("Selling Report", Screen);
 	}
@@ -97,10 +95,11 @@ public class JobTests : Play
 	[Fact]
 	public void J07_ClockTurnedBackTakesTheLoss ()
 	{
+		CloudCopyFrom (-2);
 		GameProgress.AddGold (10000);
 		GameProgress.lastDay = DateTime.UtcNow.AddHours (1);
 		GameProgress.autobuy.Add (new AutobuyElement (DateTime.UtcNow.AddSeconds (3605), BuyerType.TAKERU));
-		Open ("Gameplay");
+		StartUp ();
 		Assert.Equal (10000 - 360 * 25, GameProgress.gold);
 		Assert.Contains ("Come on!", Screen);
 	}

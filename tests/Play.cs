@@ -71,4 +71,21 @@ public abstract class Play : IDisposable
 	}
 
 	protected static void SignIn () => GooglePlayServices.Authenticate (null);
+
+	/// <summary>A cloud copy from that many hours ago, then a new run: a newer local copy is pushed up at the splash.</summary>
+	protected void CloudCopyFrom (int hours)
+	{
+		SignIn ();
+		GameProgress.lastDay = DateTime.UtcNow.AddHours (hours);
+		GameProgress.SaveToCloud ();
+		Restart ();
+	}
+
+	/// <summary>The splash, until it opens Gameplay.</summary>
+	protected static void StartUp ()
+	{
+		Open ("Splash");
+		Frames (30);
+		Assert.Equal (1, SceneManager.GetActiveScene ().buildIndex);
+	}
 }

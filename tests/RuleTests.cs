@@ -117,9 +117,22 @@ public class RuleTests : Play
 	[Fact]
 	public void StartUpPushesTheLocalCopyWhenTheCloudHasNone ()
 	{
-		Open ("Splash");
-		Frames (60);
+		StartUp ();
 		Assert.True (File.Exists (Path.Combine (dir, "SavedGames", "GameProgress")));
+	}
+
+	[Fact]
+	public void SaveKeepsDatesUpgradeCountsAndAutoBuyersAcrossARestart ()
+	{
+		DateTime due = DateTime.UtcNow.AddMinutes (5);
+		GameProgress.multiplier = DateTime.MinValue;
+		GameProgress.SetUpgradeProgress ("Healing MachineLevel 1", 1);
+		GameProgress.autobuy.Add (new AutobuyElement (due, BuyerType.TAKERU));
+		GameProgress.SaveToDisk ();
+		Restart ();
+		Assert.Equal (DateTime.MinValue, GameProgress.multiplier);
+		Assert.Equal (1, GameProgress.GetUpgradeProgress ("Healing MachineLevel 1"));
+		Assert.Equal (due, GameProgress.autobuy.Single ().time);
 	}
 
 	[Fact]

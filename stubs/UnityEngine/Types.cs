@@ -89,7 +89,7 @@ namespace UnityEngine
 	{
 		internal static bool quit;
 		public static string persistentDataPath { get; internal set; } =
-			Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "Games");
+			Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Games");
 
 		public static void Quit ()
 		{
@@ -131,14 +131,6 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) => Set (key, JsonSerializer.SerializeToElement (value));
 		public static string GetString (string key, string defaultValue = "") => Values ().TryGetValue (key, out JsonElement v) ? v.GetString () : defaultValue;
 		public static void SetString (string key, string value) => Set (key, JsonSerializer.SerializeToElement (value));
-	}
-
-	/// <summary>Hands on to System.Text.Json, fields included.</summary>
-	public static class JsonUtility
-	{
-		private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-		public static string ToJson (object obj) => JsonSerializer.Serialize (obj, obj.GetType (), options);
-		public static T FromJson<T> (string json) => JsonSerializer.Deserialize<T> (json, options);
 	}
 
 	[AttributeUsage (AttributeTargets.Field)]
