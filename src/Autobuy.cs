@@ -305,10 +305,10 @@ public class Autobuy : MonoBehaviour {
 					double durationWithoutPromo = 0;
 
 					if(GameProgress.multiplier < lastDay){
-						durationWithPromo = GameConfig.current.multiplierAds.duration;
+						durationWithPromo = GameConfig.current.multiplierAds.duration * 3600;
 						durationWithoutPromo = GetDuration(GameProgress.autobuy[i].time, currentDate) - durationWithPromo;
 					}else{
-						durationWithPromo = GameConfig.current.multiplierAds.duration - GetDuration(GameProgress.multiplier, GameProgress.autobuy[i].time);
+						durationWithPromo = GameConfig.current.multiplierAds.duration * 3600 - GetDuration(GameProgress.multiplier, GameProgress.autobuy[i].time);
 						durationWithoutPromo = GetRemainingSecond(durationWithPromo, buyer)
 							+ GetDuration(GameProgress.autobuy[i].time, currentDate) - durationWithPromo;
 					}

@@ -223,16 +223,21 @@ public class GooglePlayServices : MonoBehaviour
         }
 
         // The playtime set here is what later conflict resolution compares.
+        Texture2D cover = getScreenshot();
         SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder()
             .WithUpdatedPlayedTime(playtime)
             .WithUpdatedDescription("Saved game at " + System.DateTime.Now )
-            .WithUpdatedPngCoverImage( getScreenshot().EncodeToPNG());
+            .WithUpdatedPngCoverImage( cover.EncodeToPNG());
+        Destroy(cover);
 
 
         // Encoding.Default must match the decoding in LoadGameData or the text will not
         // round-trip.
         client.CommitUpdate(game, builder.Build(), System.Text.Encoding.Default.GetBytes(savedData), (status, _game) => {
-            LogV.V("game"+_game.CoverImageURL);
+            if (status == SavedGameRequestStatus.Success)
+                LogV.V("game"+_game.CoverImageURL);
+            else
+                LogV.V("save failed: " + status);
         });
     }
     void LoadGameData(ISavedGameMetadata game, Callback<bool, string> callback)
@@ -265,10 +270,10 @@ public class GooglePlayServices : MonoBehaviour
     Texture2D getScreenshot()
     {
 
-        Texture2D tex = new Texture2D(720, 300);
-        // Integer division sets the scale: a width of 1080 gives 1080 / 720 = 1, so the read
-        // starts at y 100 with height 300.
-        tex.ReadPixels(new Rect(0, (Screen.width / 720) * 100, Screen.width,(Screen.width / 720) * 300), 0, 0);
+        // A band as wide as the screen, 300 / 720 of its width high, starting 100 / 720 of its
+        // width up; the texture holds exactly what is read.
+        Texture2D tex = new Texture2D(Screen.width, Screen.width * 300 / 720);
+        tex.ReadPixels(new Rect(0, Screen.width * 100 / 720, Screen.width, Screen.width * 300 / 720), 0, 0);
         tex.Apply();
         
         

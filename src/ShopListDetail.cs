@@ -93,16 +93,15 @@ public class ShopListDetail : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sums auto-buyer sales over shopValue days from now. A multiplier with year 9999 that ends
-	/// before the window's end splits the count: time up to the multiplier is counted twice, the
-	/// rest once.
+	/// Sums auto-buyer sales over shopValue days from now. A running multiplier that ends before
+	/// the window's end splits the count: time up to the multiplier is counted twice, the rest once.
 	/// </summary>
 	private int GetIncome () {
 		System.DateTime currentTime = System.DateTime.UtcNow;
 		System.DateTime futureTime = currentTime.AddDays (element.shopValue);
 		float totalIncome = 0f;
 
-		if (GameProgress.multiplier.Year == 9999 && GameProgress.multiplier < futureTime) {
+		if (GameProgress.multiplier > currentTime && GameProgress.multiplier < futureTime) {
 			foreach (AutobuyElement item in GameProgress.autobuy) {
 				BuyerElement buyerElement = BuyerConfig.GetBuyerElement (item.type);
 

@@ -25,6 +25,7 @@ public class Statistic : MonoBehaviour {
 
 	private long lastIncome;
 	private long lastStolenMoney;
+	private Timer incomeTimer;
 
 	void Awake () {
 		current = this;
@@ -50,9 +51,12 @@ public class Statistic : MonoBehaviour {
 			return;
 		}
 		current.income.text = current.sIncome + Utills.NominalToString (GameProgress.income);
-		// Each call starts another repeating 30-second timer; the posted score only goes up, since
+		// The first call starts one repeating 30-second timer; the posted score only goes up, since
 		// it posts just when income passes the last sent value.
-		Timer.Play (current.gameObject, 30f, true, null, delegate {
+		if (current.incomeTimer) {
+			return;
+		}
+		current.incomeTimer = Timer.Play (current.gameObject, 30f, true, null, delegate {
 			if (current.lastIncome < GameProgress.income) {
 				current.lastIncome = GameProgress.income;
 				GooglePlayServices.PostToLeaderboard ("LEADERBOARD_INCOME_ID", GameProgress.income, null);

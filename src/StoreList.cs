@@ -114,7 +114,7 @@ public class StoreList : MonoBehaviour {
 				if (element.activeElement.isMaxUpgrade) {
 					description.text = element.activeElement.buyerType + "'s purchased amount increase " + ((int) (GameConfig.current.currentMultiplierBuyCount * 100)) + "%";
 				} else {
-					description.text = "Increase " + element.activeElement.buyerTimerType + "'s purchased amount " + ((int) (GameConfig.current.currentMultiplierBuyCount * 100)) + "% => " + (int) ((GameConfig.current.currentMultiplierBuyCount + element.activeElement.upgradeValue) * 100) + "%";
+					description.text = "Increase " + element.activeElement.buyerType + "'s purchased amount " + ((int) (GameConfig.current.currentMultiplierBuyCount * 100)) + "% => " + (int) ((GameConfig.current.currentMultiplierBuyCount + element.activeElement.upgradeValue) * 100) + "%";
 				}
 			}
 			break;

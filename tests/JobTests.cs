@@ -264,6 +264,8 @@ public class JobTests : Play
 		Assert.Contains ("Income: 500", Screen);
 		Assert.Contains ("Stolen money: 70", Screen);
 		Assert.Equal (70, PlayGamesPlatform.Instance.scores ["LEADERBOARD_STOLEN_MONEY_ID"]);
+		Click ("Settings");
+		Assert.Single (Object.FindObjectsOfType<Statistic> ().Single ().gameObject.GetComponentsInChildren<Timer> ());
 		Frames (1, 30);
 		Assert.Equal (500, PlayGamesPlatform.Instance.scores ["LEADERBOARD_INCOME_ID"]);
 	}

@@ -77,31 +77,38 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void ShopRevenueDoublesOnlyWhileABonusCoversTheDays ()
+	public void ShopRevenueDoublesTheDaysABonusCovers ()
 	{
 		GameProgress.autobuy.Add (new AutobuyElement (DateTime.UtcNow, BuyerType.TAKERU));
 		Open ("Gameplay");
 		Click ("Shop");
-		GameProgress.multiplier = DateTime.UtcNow.AddHours (4);
+		GameProgress.multiplier = DateTime.UtcNow.AddHours (4).AddSeconds (5);
 		Click ("Buy", 1);
-		Assert.Contains ("216,000", Screen);
-		Click ("Later!");
+		Click ("Collect!");
+		Assert.InRange (GameProgress.gold, 10079 * 25, 10080 * 25);
 		GameProgress.multiplier = DateTime.MinValue;
 		Click ("Buy", 1);
-		Assert.Contains ("432,000", Screen);
+		Assert.Contains ("864,000", Screen);
 	}
 
-	private class SilentClient : ISavedGameClient
+	// Opens a game only when told to; a commit always fails.
+	private class SilentClient : ISavedGameClient, ISavedGameMetadata
 	{
+		public bool opens;
+		public string Filename => "slot";
+		public string CoverImageURL => "";
 		public void ShowSelectSavedGameUI (string title, uint max, bool create, bool delete, Action<SelectUIStatus, ISavedGameMetadata> callback) { }
-		public void OpenWithAutomaticConflictResolution (string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) { }
-		public void CommitUpdate (ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) { }
+		public void OpenWithAutomaticConflictResolution (string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+		{
+			if (opens) callback (SavedGameRequestStatus.Success, this);
+		}
+		public void CommitUpdate (ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) => callback (SavedGameRequestStatus.InternalError, null);
 		public void ReadBinaryData (ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback) { }
 		public void Delete (ISavedGameMetadata metadata) { }
 	}
 
 	[Fact]
-	public void SavedGameWithNoAnswerFailsAfterTenSeconds ()
+	public void SavedGameWithNoAnswerFailsAfterTenSecondsAndAFailedCommitThrowsNothing ()
 	{
 		SignIn ();
 		Open ("Gameplay");
@@ -112,6 +119,8 @@ public class RuleTests : Play
 		Assert.Null (answer);
 		Frames (3);
 		Assert.False (answer);
+		PlayGamesPlatform.Instance.SavedGame = new SilentClient { opens = true };
+		GooglePlayServices.Save ("slot", TimeSpan.Zero, "saved");
 	}
 
 	[Fact]
