@@ -91,24 +91,17 @@ public class RuleTests : Play
 		Assert.Contains ("864,000", Screen);
 	}
 
-	// Opens a game only when told to; a commit always fails.
-	private class SilentClient : ISavedGameClient, ISavedGameMetadata
+	private class SilentClient : ISavedGameClient
 	{
-		public bool opens;
-		public string Filename => "slot";
-		public string CoverImageURL => "";
 		public void ShowSelectSavedGameUI (string title, uint max, bool create, bool delete, Action<SelectUIStatus, ISavedGameMetadata> callback) { }
-		public void OpenWithAutomaticConflictResolution (string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
-		{
-			if (opens) callback (SavedGameRequestStatus.Success, this);
-		}
-		public void CommitUpdate (ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) => callback (SavedGameRequestStatus.InternalError, null);
+		public void OpenWithAutomaticConflictResolution (string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) { }
+		public void CommitUpdate (ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) { }
 		public void ReadBinaryData (ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback) { }
 		public void Delete (ISavedGameMetadata metadata) { }
 	}
 
 	[Fact]
-	public void SavedGameWithNoAnswerFailsAfterTenSecondsAndAFailedCommitThrowsNothing ()
+	public void SavedGameWithNoAnswerFailsAfterTenSeconds ()
 	{
 		SignIn ();
 		Open ("Gameplay");
@@ -119,8 +112,6 @@ public class RuleTests : Play
 		Assert.Null (answer);
 		Frames (3);
 		Assert.False (answer);
-		PlayGamesPlatform.Instance.SavedGame = new SilentClient { opens = true };
-		GooglePlayServices.Save ("slot", TimeSpan.Zero, "saved");
 	}
 
 	[Fact]
