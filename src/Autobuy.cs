@@ -66,7 +66,7 @@ public class Autobuy : MonoBehaviour {
 		// Spawns while the stored time is more than one timer minus a second behind now; each call
 		// moves it forward by one timer, so a backlog is worked off one buyer per frame.
 		if(autobuy.time < System.DateTime.UtcNow.AddSeconds(BuyerConfig.GetTimer(buyer)-1)){
-			Buyer b = Buyer.Create(buyer.type, new AutobuyElement(autobuy.time, autobuy.type), 
+			Buyer.Create(buyer.type, new AutobuyElement(autobuy.time, autobuy.type), 
 			              Buyer.ActionType.LEFT_SELLER);
 			autobuy.time = autobuy.time.AddSeconds(BuyerConfig.GetTimer(buyer));
 		}
@@ -96,21 +96,18 @@ public class Autobuy : MonoBehaviour {
 			if(GameProgress.cheatCount <= 3){
 				switch(GameProgress.cheatCount){
 				case 1:
-					long loss1 = GetLoss(GameProgress.lastDay);
 					Popup.Create(500, "Come on!", 
-					             "You change your phone time?\nCheating is not allowed?\n\nYou just lost money "+Utills.NominalToString(loss1), 
+					             "You change your phone time?\nCheating is not allowed?\n\nYou just lost money "+Utills.NominalToString(GetLoss(GameProgress.lastDay)), 
 					             null, new PopupButtonElement("Bummer :(", null));
 					break;
 				case 2:
-					long loss2 = GetLoss(GameProgress.lastDay);
 					Popup.Create(500, "Really?", 
-					             "Still trying to cheat?\nWe can reset your game, you know?\n\nYou just lost money "+Utills.NominalToString(loss2), 
+					             "Still trying to cheat?\nWe can reset your game, you know?\n\nYou just lost money "+Utills.NominalToString(GetLoss(GameProgress.lastDay)), 
 					             null, new PopupButtonElement("Oh no", null));
 					break;
 				case 3:
-					long loss3 = GetLoss(GameProgress.lastDay);
 					Popup.Create(500, "Seriously??", 
-					             "This is your last warning.\nIf you still changing your phone time, you will be regret it?\n\nYou just lost money "+Utills.NominalToString(loss3), 
+					             "This is your last warning.\nIf you still changing your phone time, you will be regret it?\n\nYou just lost money "+Utills.NominalToString(GetLoss(GameProgress.lastDay)), 
 					             null, new PopupButtonElement("Hicks :'(", null));
 					break;
 				default:

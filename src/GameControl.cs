@@ -22,10 +22,8 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	void Start () {
-		DateTime date = GameProgress.multiplier;
-
 		// Start-up rewards run only when no ad multiplier is running.
-		if(date.Year == 9999 || GameProgress.multiplier < System.DateTime.UtcNow){
+		if(GameProgress.multiplier.Year == 9999 || GameProgress.multiplier < System.DateTime.UtcNow){
 
 			if(Minigame2Userdata.income > 0){
 				Popup.Create(500, "Catch Monster", "You didn't catch the Monster, but you hit the monster as much as "+Minigame2Userdata.hitCount+" times, as reward you earn effort bonus "+
@@ -57,7 +55,7 @@ public class GameControl : MonoBehaviour {
 				Minigame1Spawner.Spawn();
 			});
 
-			Timer timer = new Timer();
+			Timer timer = null;
 			// Polls every 5 s and stops once an ad is available.
 			timer = Timer.Play(gameObject, 5, true, null, ()=>{
 				if(Vungle.isAdvertAvailable()){

@@ -107,7 +107,7 @@ public class MultiplierBar : MonoBehaviour {
 	}
 
 	private void SetBarProgress(){
-		bar.fillAmount = (float)tapCount / tapNeed;
+		bar.fillAmount = tapCount / tapNeed;
 	}
 
 	private void ResetCurrentLevel(){

@@ -23,8 +23,6 @@ public class Nurse : MonoBehaviour {
 			return;
 		}
 
-		int tab = count*2 - 2;
-
 		for (int i = 0; i < current.nurse.Length; i++) {
 			if(i < count){
 				current.nurse[i].SetActive(true);

@@ -65,7 +65,7 @@ public class Store : SuperUpgrade {
 		if (element.activeElement == null) {
 			return;
 		}
-		GameObject temp = Instantiate (listObject) as GameObject;
+		GameObject temp = Instantiate (listObject);
 		temp.transform.SetParent (content);
 		
 		temp.GetComponent<StoreList> ().Set (element);

@@ -19,7 +19,7 @@ public class TimRocket : MonoBehaviour {
 	private long stealGold;
 
 	public static void Instance(){
-		TimRocket rocket = GameObjectConfig.Instance("TimRocket", GameControl.current.peopeSpawn).GetComponent<TimRocket>();
+		GameObjectConfig.Instance("TimRocket", GameControl.current.peopeSpawn).GetComponent<TimRocket>();
 	}
 
 	void Awake () {
@@ -43,9 +43,9 @@ public class TimRocket : MonoBehaviour {
 		// Moves from the right edge to x = 0 over moveDuration.
 		Timer.Play(gameObject, TimRocketConfig.current.moveDuration, false, 
 		           (float progress)=>{
-			transform.localPosition = (Vector2)new Vector2(START_X - START_X * progress, 0);
+			transform.localPosition = new Vector2(START_X - START_X * progress, 0);
 		}, (()=>{
-			transform.localPosition = (Vector2)Vector2.zero;
+			transform.localPosition = Vector2.zero;
 			OnSeller();
 		}));
 	}
@@ -85,7 +85,7 @@ public class TimRocket : MonoBehaviour {
 		           (float progress)=>{
 			// Moves from 0 to the left edge; the alarm sound and effect stay until the move ends
 			// and are removed with the thief.
-			transform.localPosition = (Vector2)new Vector2(END_X * progress, 0);
+			transform.localPosition = new Vector2(END_X * progress, 0);
 		}, ()=>{
 			SoundEffectPlayer.current.Stop(audio);
 			

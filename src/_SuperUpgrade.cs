@@ -55,7 +55,7 @@ public class _SuperUpgrade : MonoBehaviour {
 		AddListDetail (element [0]);
 	}
 	protected void AddListDetail (UpgradeElement element) {
-		GameObject temp = Instantiate (UpgradeData.upgradeListDetailObject) as GameObject;
+		GameObject temp = Instantiate (UpgradeData.upgradeListDetailObject);
 		temp.transform.SetParent (parentUpgrade);
 
 		temp.GetComponent<UpgradeListDetail> ().Set (element);
