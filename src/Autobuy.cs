@@ -147,21 +147,21 @@ public class Autobuy : MonoBehaviour {
 	public static long GetIncome(DateTime lastDay){
 		DateTime currentDate = System.DateTime.UtcNow;
 		double goldCatch = 0;
-		int durationAdsMax = 10080;
-		DateTime lastDay2 = (currentDate - lastDay).TotalMinutes > durationAdsMax ? 
-			lastDay.AddMinutes(durationAdsMax): currentDate;
+		int offlineMinutesMax = 10080;
+		DateTime endDay = (currentDate - lastDay).TotalMinutes > offlineMinutesMax ? 
+			lastDay.AddMinutes(offlineMinutesMax): currentDate;
 
 		// The plain branch is taken when the multiplier end time lies outside the lastDay to
-		// lastDay2 window; otherwise the time up to the multiplier end counts twice.
-		if(GameProgress.multiplier < lastDay || GameProgress.multiplier > lastDay2 
+		// endDay window; otherwise the time up to the multiplier end counts twice.
+		if(GameProgress.multiplier < lastDay || GameProgress.multiplier > endDay 
 		   || GameProgress.multiplier.Year == 9999){
 			for (int i = 0; i < GameProgress.autobuy.Count; i++) {
-				if(GameProgress.autobuy[i].time < lastDay2){
+				if(GameProgress.autobuy[i].time < endDay){
 					BuyerElement buyer = BuyerConfig.GetBuyerElement(GameProgress.autobuy[i].type);
 					// One timer is added because a buyer is already due at its stored time.
-					// Example: timer 10 s, due 35 s before lastDay2, gives 45 s, so 4 cycles and 5
+					// Example: timer 10 s, due 35 s before endDay, gives 45 s, so 4 cycles and 5
 					// s left over.
-					double actualDurationAutobuyer = GetDuration(lastDay2, GameProgress.autobuy[i].time) + BuyerConfig.GetTimer(buyer);
+					double actualDurationAutobuyer = GetDuration(endDay, GameProgress.autobuy[i].time) + BuyerConfig.GetTimer(buyer);
 					int buyCount = (int)GetBuyCount(actualDurationAutobuyer, buyer);
 					float priceTotal = 0;
 
@@ -179,13 +179,13 @@ public class Autobuy : MonoBehaviour {
 			}
 		}else{
 			for (int i = 0; i < GameProgress.autobuy.Count; i++) {
-				if(GameProgress.autobuy[i].time < lastDay2){
+				if(GameProgress.autobuy[i].time < endDay){
 					BuyerElement buyer = BuyerConfig.GetBuyerElement(GameProgress.autobuy[i].type);
 					double durationWithPromo = GetDuration(GameProgress.multiplier, GameProgress.autobuy[i].time) + BuyerConfig.GetTimer(buyer);
 					// Cycles up to the multiplier end are doubled; the leftover seconds carry into
 					// the span after it, which is counted once.
 					int buyCount = (int)GetBuyCount(durationWithPromo, buyer)*2;
-					double durationRemaining = GetRemainingSecond(durationWithPromo, buyer) + GetDuration(lastDay2, GameProgress.multiplier);
+					double durationRemaining = GetRemainingSecond(durationWithPromo, buyer) + GetDuration(endDay, GameProgress.multiplier);
 					buyCount += (int)GetBuyCount(durationRemaining, buyer);
 					float priceTotal = 0;
 
@@ -209,12 +209,12 @@ public class Autobuy : MonoBehaviour {
 		}
 
 		double actualGold = goldCatch;
-		// If the next thief visit is due after lastDay2, nothing is stolen while away.
-		if(GameProgress.timRocketSpawn > lastDay2){
+		// If the next thief visit is due after endDay, nothing is stolen while away.
+		if(GameProgress.timRocketSpawn > endDay){
 			actualGold = goldCatch;
 		}else{
-			int currentHour, HoursadasCheck = lastDay2.Hour;
-			double MenitAdaCheck = (lastDay2 - lastDay).TotalMinutes;
+			int currentHour, checkedHour = endDay.Hour;
+			double MenitAdaCheck = (endDay - lastDay).TotalMinutes;
 			// Average offline income per minute, used to estimate how much was in the till at each
 			// missed thief visit.
 			double GoldRataMenitAda= goldCatch/MenitAdaCheck;
@@ -228,12 +228,12 @@ public class Autobuy : MonoBehaviour {
 			GameProgress.AddStolenMoney((long)stealGold);
 			
 			actualGold -= stealGold;
-			currentHour = lastDay2.AddMinutes(timRocketMenit).Hour;
+			currentHour = endDay.AddMinutes(timRocketMenit).Hour;
 			
 			// Compares hours of day only, so an absence that crosses midnight can skip the hourly
 			// CatchTeamTrouble call.
-			if(currentHour > HoursadasCheck){
-				HoursadasCheck = currentHour;
+			if(currentHour > checkedHour){
+				checkedHour = currentHour;
 				GameProgress.CatchTeamTrouble(false);
 			}
 			
@@ -247,10 +247,10 @@ public class Autobuy : MonoBehaviour {
 				GameProgress.AddStolenMoney((long)stealGold);
 				
 				actualGold -= stealGold;
-				currentHour = lastDay2.AddMinutes(timRocketMenit).Hour;
+				currentHour = endDay.AddMinutes(timRocketMenit).Hour;
 				
-				if(currentHour > HoursadasCheck){
-					HoursadasCheck = currentHour;
+				if(currentHour > checkedHour){
+					checkedHour = currentHour;
 					GameProgress.CatchTeamTrouble(false);
 				}
 			}

@@ -12,7 +12,7 @@ public class GameControl : MonoBehaviour {
 	public GameObject adsButton;
 
 	private float clickInterval = 0.15f;
-	private float tmp;
+	private float timeSinceTap;
 
 	void Awake () {
 		current = this;
@@ -93,13 +93,13 @@ public class GameControl : MonoBehaviour {
 
 	private void Tap(){
 		// Taps are limited to one per 0.15 s, and only those not over UI count.
-		tmp += Time.deltaTime;
+		timeSinceTap += Time.deltaTime;
 
 		if(Input.touchCount > 0){
 			foreach(Touch t in Input.touches){
 				if(t.phase == TouchPhase.Began && !EventSystem.current.IsPointerOverGameObject(t.fingerId)){
-					if(tmp >= clickInterval){
-						tmp = 0;
+					if(timeSinceTap >= clickInterval){
+						timeSinceTap = 0;
 						GameObject obj = GameObjectConfig.InstanceAndDestroy("Tap", 1);
 						obj.transform.position = Camera.main.ScreenToWorldPoint(t.position);
 						AchievementUnlock.DonotCrushYourScreen();
@@ -110,8 +110,8 @@ public class GameControl : MonoBehaviour {
 				}
 			}
 		}else if(Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject()){
-			if(tmp >= clickInterval){
-				tmp = 0;
+			if(timeSinceTap >= clickInterval){
+				timeSinceTap = 0;
 				GameObject obj = GameObjectConfig.InstanceAndDestroy("Tap", 1);
 				obj.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				AchievementUnlock.DonotCrushYourScreen();

@@ -135,7 +135,7 @@ public static class GameProgress {
 	/// <summary>
 	/// The multiplier bar falls back to level 1 after some idle seconds from now.
 	/// </summary>
-	public static void SetMultiplayerBarReset () {
+	public static void SetMultiplierBarReset () {
 		data.multiplierBarReset = DateTime.UtcNow.AddSeconds (GameConfig.current.multiplierTap.resetTime);
 	}
 

@@ -83,7 +83,7 @@ public class MultiplierBar : MonoBehaviour {
 		current.tapCount++;
 		current.SetBarProgress();
 		// Each tap moves the reset deadline that ResetCurrentLevel checks.
-		GameProgress.SetMultiplayerBarReset();
+		GameProgress.SetMultiplierBarReset();
 
 		if(current.tapCount >= current.tapNeed){
 			current.isActive = true;

@@ -11,32 +11,32 @@ public class Splash : SuperScene {
 	public Image loadingProgress;
 	#endregion;
 
-	private GameObject[] gameobject;
+	private GameObject[] children;
 	private float loadingInterval = 1f;
 	private Timer timer;
 
 	protected override void Init () {
 		// Children stay hidden until the first delay ends, so the bar appears only when loading
 		// begins.
-		gameobject = new GameObject[transform.childCount];
-		for (int i = 0; i < gameobject.Length; i++) {
-			gameobject [i] = transform.GetChild (i).gameObject;
-			gameobject [i].SetActive (false);
+		children = new GameObject[transform.childCount];
+		for (int i = 0; i < children.Length; i++) {
+			children [i] = transform.GetChild (i).gameObject;
+			children [i].SetActive (false);
 		}
 		OnStartCurrentLevel += StartCurrentLevel;
 		OnStartOtherLevel += StartOtherLevel;
-		OnUpdateCurrentLevel += Logo_OnUpdateCurrentLevel;
+		OnUpdateCurrentLevel += UpdateCurrentLevel;
 	}
 
-	private void Logo_OnUpdateCurrentLevel () {
+	private void UpdateCurrentLevel () {
 		// Any update while this scene is current quits the app, so the back action here exits.
 		Utills.QUIT ();
 	}
 
 	private void StartCurrentLevel () {
 		Timer.Play (gameObject, 1.5f, false, null, delegate {
-			for (int i = 0; i < gameobject.Length; i++) {
-				gameobject[i].SetActive (true);
+			for (int i = 0; i < children.Length; i++) {
+				children[i].SetActive (true);
 			}
 			// Progress steps run 0.33, 0.66, then 1.0, each over loadingInterval seconds.
 			SetProgress (33 * 0.01f, loadingInterval, null);

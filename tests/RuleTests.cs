@@ -139,7 +139,7 @@ public class RuleTests : Play
 	public void IdleBarFallsBackToLevelOne ()
 	{
 		PlayerPrefs.SetInt ("CurrentLevel", 3);
-		GameProgress.SetMultiplayerBarReset ();
+		GameProgress.SetMultiplierBarReset ();
 		Open ("Gameplay");
 		Frames (5);
 		Assert.Equal (3, PlayerPrefs.GetInt ("CurrentLevel"));
