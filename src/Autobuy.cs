@@ -127,8 +127,8 @@ public class Autobuy : MonoBehaviour {
 	public static void CreateBuyerAutobuy(BuyerElement buyer){
 		UIDetail.ResetDefaultTpm();
 
-		foreach (AutobuyElement tmp in GameProgress.autobuy) {
-			if(tmp.type == buyer.type){
+		foreach (AutobuyElement element in GameProgress.autobuy) {
+			if(element.type == buyer.type){
 				return;
 			}
 		}

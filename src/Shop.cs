@@ -18,9 +18,9 @@ public class Shop : SuperUpgrade {
 			if (GameProgress.IsShopPurchased (element.bundleID) || element.shopType == ShopType.DOUBLE_INCOME && GameProgress.multiplier == System.DateTime.MinValue) {
 				continue;
 			}
-			GameObject temp = Instantiate (listObject);
-			temp.transform.SetParent (content);
-			temp.GetComponent<ShopListDetail> ().Set (element);
+			GameObject row = Instantiate (listObject);
+			row.transform.SetParent (content);
+			row.GetComponent<ShopListDetail> ().Set (element);
 		}
 	}
 }

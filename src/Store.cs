@@ -36,16 +36,16 @@ public class Store : SuperUpgrade {
 		// Rebuilds position so it has one entry per StoreType in enum order, keeping entries whose
 		// name matches and creating the rest.
 		int len = System.Enum.GetValues (typeof(StoreType)).Length;
-		StorePositionElement[] tempPosition = new StorePositionElement[0];
+		StorePositionElement[] oldPosition = new StorePositionElement[0];
 		if (position != null) {
-			tempPosition = (StorePositionElement[]) position.Clone ();
+			oldPosition = (StorePositionElement[]) position.Clone ();
 		}
 		position = new StorePositionElement[len];
 		for (int i = 0; i < len; i++) {
 			// Assumes StoreType values run 0 to len-1 with no gaps.
 			string storeName = Utills.FormatEnumString (((StoreType) i).ToString ());
 			
-			foreach (StorePositionElement item in tempPosition) {
+			foreach (StorePositionElement item in oldPosition) {
 				if (storeName.Equals (item.name)) {
 					position[i] = item;
 					break;
@@ -65,10 +65,10 @@ public class Store : SuperUpgrade {
 		if (element.activeElement == null) {
 			return;
 		}
-		GameObject temp = Instantiate (listObject);
-		temp.transform.SetParent (content);
+		GameObject row = Instantiate (listObject);
+		row.transform.SetParent (content);
 		
-		temp.GetComponent<StoreList> ().Set (element);
+		row.GetComponent<StoreList> ().Set (element);
 	}
 
 	public void ChangeImageStore (StoreLevelElement element) {

@@ -126,17 +126,17 @@ public class StoreList : MonoBehaviour {
 					description.text = "Increasing all item prices " + (int) (GameConfig.current.currentMultiplierAllPrice * 100) + "% => " + (int) ((GameConfig.current.currentMultiplierAllPrice + element.activeElement.upgradeValue) * 100) + "%";
 				}
 			} else {
-				string temp = string.Empty;
+				string itemNames = string.Empty;
 				for (int i = 0; i < element.activeElement.itemType.Length; i++) {
-					temp += (i == 0 ? string.Empty : ", ") + element.activeElement.itemType[i];
+					itemNames += (i == 0 ? string.Empty : ", ") + element.activeElement.itemType[i];
 				}
 				// A multi-item price upgrade shows the first item's multiplier for all listed
 				// items.
 				float multiplierPrice = ItemConfig.GetItemElement (element.activeElement.itemType [0]).currentMultiplierPrice;
 				if (element.activeElement.isMaxUpgrade) {
-					description.text = temp + "'s price increase " + (int) (multiplierPrice * 100) + "%";
+					description.text = itemNames + "'s price increase " + (int) (multiplierPrice * 100) + "%";
 				} else {
-					description.text = "Increasing " + temp + "'s price " + (int) (multiplierPrice * 100) + "% => " + (int) ((multiplierPrice + element.activeElement.upgradeValue) * 100) + "%";
+					description.text = "Increasing " + itemNames + "'s price " + (int) (multiplierPrice * 100) + "% => " + (int) ((multiplierPrice + element.activeElement.upgradeValue) * 100) + "%";
 				}
 			}
 			break;

@@ -55,9 +55,9 @@ public class _SuperUpgrade : MonoBehaviour {
 		AddListDetail (element [0]);
 	}
 	protected void AddListDetail (UpgradeElement element) {
-		GameObject temp = Instantiate (UpgradeData.upgradeListDetailObject);
-		temp.transform.SetParent (parentUpgrade);
+		GameObject row = Instantiate (UpgradeData.upgradeListDetailObject);
+		row.transform.SetParent (parentUpgrade);
 
-		temp.GetComponent<UpgradeListDetail> ().Set (element);
+		row.GetComponent<UpgradeListDetail> ().Set (element);
 	}
 }
