@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One short test a job of ../shared/JOBS.md, numbered as there.</summary>
+/// <summary>One short test a job the game offers.</summary>
 public class JobTests : Play
 {
 	[Fact]
-	public void J01_StartUpSignsInLoadsTheCloudCopyAndOpensGameplay ()
+	public void StartUpSignsInLoadsTheCloudCopyAndOpensGameplay ()
 	{
 		SignIn ();
 		GameProgress.AddGold (500);
@@ -23,7 +23,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J02_TapSellsOncePerIntervalWithTheTapEffect ()
+	public void TapSellsOncePerIntervalWithTheTapEffect ()
 	{
 		Open ("Gameplay");
 		Tap ();
@@ -35,7 +35,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J03_CollectMovesTheTillToGoldAndAnEmptyTillFails ()
+	public void CollectMovesTheTillToGoldAndAnEmptyTillFails ()
 	{
 		Open ("Gameplay");
 		GameProgress.AddGoldKas (70);
@@ -48,7 +48,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J04_FullBarMultipliesSalesThenLevelsUp ()
+	public void FullBarMultipliesSalesThenLevelsUp ()
 	{
 		Open ("Gameplay");
 		for (int i = 0; i < GameConfig.current.multiplierTap.baseTap; i++) Tap ();
@@ -63,7 +63,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J05_HealingMachineAddsAnAutoBuyerThatFillsTheTill ()
+	public void HealingMachineAddsAnAutoBuyerThatFillsTheTill ()
 	{
 		Open ("Gameplay");
 		GameProgress.AddGold (50);
@@ -81,7 +81,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J06_OfflineIncomeIsReportedOnStart ()
+	public void OfflineIncomeIsReportedOnStart ()
 	{
 		CloudCopyFrom (-2);
 		GameProgress.lastDay = DateTime.UtcNow.AddHours (-1);
@@ -93,7 +93,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J07_ClockTurnedBackTakesTheLoss ()
+	public void ClockTurnedBackTakesTheLoss ()
 	{
 		CloudCopyFrom (-2);
 		GameProgress.AddGold (10000);
@@ -105,7 +105,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J08_StoreUpgradeTakesTheCostAndRaisesItsEffect ()
+	public void StoreUpgradeTakesTheCostAndRaisesItsEffect ()
 	{
 		Open ("Gameplay");
 		GameProgress.AddGold (100);
@@ -122,7 +122,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J09_ShopOffersPayRevenueOnceAndTheDoubleIsPermanent ()
+	public void ShopOffersPayRevenueOnceAndTheDoubleIsPermanent ()
 	{
 		Open ("Gameplay");
 		Click ("Shop");
@@ -142,7 +142,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J10_ThiefStealsHisShareSoundsTheAlarmAndLeaves ()
+	public void ThiefStealsHisShareSoundsTheAlarmAndLeaves ()
 	{
 		GameProgress.SetUpgradeProgress ("SecurityLevel 1", 1);
 		StoreConfig.current.Load ();
@@ -165,7 +165,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J11_HourlyCatchBringsStolenMoneyBack ()
+	public void HourlyCatchBringsStolenMoneyBack ()
 	{
 		Open ("Gameplay");
 		GameProgress.AddStolenMoney (400);
@@ -181,7 +181,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J12_AdBonusDoublesSalesForFourHours ()
+	public void AdBonusDoublesSalesForFourHours ()
 	{
 		Open ("Gameplay");
 		Click ("Ads");
@@ -198,7 +198,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J13_MinigameOneCountsTahuAndReturns ()
+	public void MinigameOneCountsTahuAndReturns ()
 	{
 		Open ("Gameplay");
 		Frames (1, 15 * 60);
@@ -218,7 +218,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J14_ProgressIsSavedOnTimerPauseAndQuit ()
+	public void ProgressIsSavedOnTimerPauseAndQuit ()
 	{
 		Open ("Gameplay");
 		GameProgress.gold = 1;
@@ -239,7 +239,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J15_SettingsSignInShowsPlayGamesAndCloudSaveStores ()
+	public void SettingsSignInShowsPlayGamesAndCloudSaveStores ()
 	{
 		Open ("Gameplay");
 		Click ("Settings");
@@ -254,7 +254,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J16_StatisticsShowAndPostToLeaderboards ()
+	public void StatisticsShowAndPostToLeaderboards ()
 	{
 		SignIn ();
 		Open ("Gameplay");
@@ -271,7 +271,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J17_BackKeyAsksToQuitAndQuitsOnTheSplash ()
+	public void BackKeyAsksToQuitAndQuitsOnTheSplash ()
 	{
 		Open ("Gameplay");
 		GameProgress.gold = 9;
@@ -289,7 +289,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J18_AchievementsUnlockOnlyWhenMet ()
+	public void AchievementsUnlockOnlyWhenMet ()
 	{
 		SignIn ();
 		Open ("Gameplay");
@@ -307,7 +307,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J19_SavedGamesRoundTripAndFailWithoutSignIn ()
+	public void SavedGamesRoundTripAndFailWithoutSignIn ()
 	{
 		Open ("Gameplay");
 		(bool, string) answer = (true, "x");
@@ -323,7 +323,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J20_MinigameTwoRewardGoesIntoTheTill ()
+	public void MinigameTwoRewardGoesIntoTheTill ()
 	{
 		Minigame2Userdata.income = 300;
 		Minigame2Userdata.hitCount = 7;
@@ -333,7 +333,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J21_DebugLogKeepsTheLastCountLines ()
+	public void DebugLogKeepsTheLastCountLines ()
 	{
 		Open ("Gameplay");
 		GameObject log = new GameObject ("Log");
@@ -345,7 +345,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J22_SpriterAppliesTheMaterialToHiddenSpritesAndTheSorterLeaves ()
+	public void SpriterAppliesTheMaterialToHiddenSpritesAndTheSorterLeaves ()
 	{
 		Open ("Gameplay");
 		GameObject entity = new GameObject ("Entity");
@@ -372,7 +372,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J23_UpgradePanelReadsSavedCountsAndBuildsTheFirstRow ()
+	public void UpgradePanelReadsSavedCountsAndBuildsTheFirstRow ()
 	{
 		Open ("Gameplay");
 		GameProgress.SetUpgradeProgress ("up1", 3);

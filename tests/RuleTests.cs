@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, and the faults mended in the first commit's code.</summary>
+/// <summary>The rules the jobs rest on.</summary>
 public class RuleTests : Play
 {
 	private static void AwaySince (DateTime lastDay)
